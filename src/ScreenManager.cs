@@ -51,18 +51,19 @@ public class ScreenManager : MonoBehaviour {
 
     public void OpenPanel(Animator anim)
     {
-        // Reopening the same panel does nothing, and OpenPanel only records the panel without
-        // starting OpenScreen.
+        // Reopening the same panel does nothing.
         if (m_Open == anim)
             return;
 
         m_Open = anim;
+        StartCoroutine(OpenScreen());
     }
 
     private IEnumerator PlayAnim(Animator tAnim, string tAnimName, float tDelay)
     {
         tAnim.Play(k_ClosedStateName);
         yield return new WaitForSeconds(tDelay);
+        tAnim.Play(tAnimName);
     }
 
     private IEnumerator CloseAnim(Animator tAnim, string tAnimName, float tDelay, bool toClose)
