@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -138,7 +139,7 @@ public class JobTests
 
             play.Shots(true, true, true, true, true, true, true, true);
             Assert.Equal(8, Regex.Matches(play.Output, "contact: Glove").Count);
-            Assert.Equal(new[] { "kick ball", "hit gloves" }, Play.Get<AudioSource>("Ball").played.Select(c => c.name).Distinct().Intersect(new[] { "kick ball", "hit gloves" }));
+            Assert.Superset(new HashSet<string> { "kick ball", "hit net", "fans uhhh", "hit gloves" }, new HashSet<string>(Play.Get<AudioSource>("Ball").played.Select(c => c.name)));
             Assert.True(Play.Active("Match In Screen"));
             Assert.Equal(2, play.Manager.lastRoundSelectedScore);
             Assert.Equal(1, play.Manager.lastRoundOpponentScore);
