@@ -76,7 +76,8 @@ public static class Scene
         GameObject titleScreen = null, teamScreen = null, drawScreen = null, playScreen = null, resultScreen = null;
         GameObject canvas = Add("Canvas", root, typeof(Canvas), typeof(ScreenManager));
 
-        titleScreen = MakeScreen("Title Screen", canvas, typeof(BasicScreen));
+        titleScreen = MakeScreen("Title Screen", canvas, typeof(GridLayoutGroup), typeof(BasicScreen));
+        titleScreen.GetComponent<BasicScreen>().gridGroup = titleScreen.GetComponent<GridLayoutGroup>();
         MakeButton("Play", titleScreen, () => gm.swithState(teamScreen), () => teams.showContinent());
         MakeButton("Sound", titleScreen, gm.setSoundOn);
         MakeButton("More Games", titleScreen, gm.openMoreGames);
@@ -104,7 +105,8 @@ public static class Scene
 
         drawScreen = MakeScreen("Cup Draw Screen", canvas, typeof(Image), typeof(CupDrawScreen));
         drawScreen.GetComponent<CupDrawScreen>().gameManager = manager;
-        GameObject row = Add("Buttons", drawScreen);
+        GameObject row = Add("Buttons", drawScreen, typeof(GridLayoutGroup));
+        drawScreen.GetComponent<CupDrawScreen>().gridGroup = row.GetComponent<GridLayoutGroup>();
         GameObject cupPlay = MakeButton("Play", row, () => gm.swithState(playScreen));
         MakeButton("Menu", row, () => gm.swithState(titleScreen));
         for (int slots = 16, round = 1; slots >= 2; slots /= 2, round++)
@@ -131,7 +133,8 @@ public static class Scene
         playBox.selectedPlayer = defender;
         playBox.opponentPlayer = striker;
         GameObject time = Add("Time", playScreen, typeof(Text));
-        GameObject gloves = Add("Gloves", playScreen);
+        GameObject gloves = Add("Gloves", playScreen, typeof(GridLayoutGroup));
+        playScreen.GetComponent<MatchPlayScreen>().gridGroup = gloves.GetComponent<GridLayoutGroup>();
         for (int i = 1; i <= 3; i++) Add("Glove " + i, gloves, typeof(Image)).SetActive(false);
         MakeButton("Pause", playScreen, () => pause.Pause());
 
