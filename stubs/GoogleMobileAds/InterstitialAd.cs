@@ -13,10 +13,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class InterstitialAd
     {
