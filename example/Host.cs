@@ -11,7 +11,7 @@ public static class Host
 {
     public const float FrameTime = 0.02f;
     public static GameObject Root;
-    private static GameObject ball, icon, head, goalTrigger, net, pitch;
+    private static GameObject ball, icon, head, goalTrigger, net, pitch, handRight, handLeft;
     private static float kickTime;
     private static bool wasKinematic, headed, grounded, iconShown;
 
@@ -33,6 +33,8 @@ public static class Host
         goalTrigger = Find("BallInGoalCollider");
         net = Find("Net");
         pitch = Find("Pitch");
+        handRight = Find("Hand Right");
+        handLeft = Find("Hand Left");
         kickTime = -1;
         wasKinematic = headed = iconShown = false;
         grounded = true;
@@ -168,8 +170,7 @@ public static class Host
 
     private static void Cross(Vector3 point, Vector3 velocity)
     {
-        GameObject right = Find("Hand Right"), left = Find("Hand Left");
-        float toRight = Vector3.Distance(right.transform.position, point), toLeft = Vector3.Distance(left.transform.position, point);
+        float toRight = Vector3.Distance(handRight.transform.position, point), toLeft = Vector3.Distance(handLeft.transform.position, point);
         bool nearPost = Math.Abs(Math.Abs(point.x) - 3.66f) < 0.11f && point.y < 2.55f;
         bool nearBar = Math.Abs(point.y - 2.44f) < 0.11f && Math.Abs(point.x) < 3.77f;
         if (Math.Min(toRight, toLeft) < 0.5f)
