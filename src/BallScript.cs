@@ -483,7 +483,7 @@ public class BallScript : MonoBehaviour
 			if (pos.y < 0.17f) {
 				pos.y = 0.17f;
 				initialPosition = pos;
-				float hitSpeed = initialVelocity.y + gravity.y * h;
+				float hitSpeed = vel.y + gravity.y * h;
 				vel.y = -hitSpeed * 0.65f;
 				h = 0;
 	   		}

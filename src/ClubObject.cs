@@ -98,7 +98,7 @@ public class ClubObject {
 	/// Colours are copied, not re-parsed. buttonName, levelName and score are not copied.
 	/// </summary>
 	public ClubObject clone(){
-		ClubObject clone = new ClubObject(0,string.Empty,string.Empty,string.Empty,0,string.Empty,string.Empty,0);
+		ClubObject clone = new ClubObject(0,string.Empty,string.Empty,string.Empty,0,homeColorsCode,string.Empty,0);
 
 		clone.id = id;
 		clone.name = name;

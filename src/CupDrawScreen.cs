@@ -113,11 +113,11 @@ public class CupDrawScreen : BasicScreen {
                 if (cupClubsContinental[i].name == gameManagerScript.selectedTeam)
                 {
                     gameManagerScript.selectedTeamObject = cupClubsContinental[i];
-                    if (i % 2 == 0)
+                    if (i % 2 == 0 && i + 1 < cupClubsContinental.Count)
                     {
                         gameManagerScript.opponentTeamObject = cupClubsContinental[i + 1];
                     }
-                    else
+                    else if (i % 2 == 1)
                     {
                         gameManagerScript.opponentTeamObject = cupClubsContinental[i - 1];
                     }

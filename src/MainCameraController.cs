@@ -112,8 +112,8 @@ public class MainCameraController : MonoBehaviour
 			temp2.y += testy;
 			transform.localEulerAngles = temp2;
 			
-			temp2.x *= 1.1f;
-			temp2.y *= 1.1f;
+			temp2.x += testz * 0.1f;
+			temp2.y += testy * 0.1f;
 			HOTween.To(transform, strength/10, new TweenParms().Prop("localEulerAngles", temp2).Ease(EaseType.EaseOutElastic).Delay(0));
 		} else {
 			Vector3 temp2 = transform.localEulerAngles;
@@ -169,9 +169,11 @@ public class MainCameraController : MonoBehaviour
   	  	
 		CameraSpot tmpCamSpot = camSpots[(int)_state];
 	  	
-	  	// Running camera tweens are killed so the moves don't fight. stateTransitionEnded stays
-	  	// NULL_STATE until the position tween completes, and BallScript waits on it.
+	  	// Running camera and look-target tweens are killed so the moves don't fight.
+	  	// stateTransitionEnded stays NULL_STATE until the position tween completes, and BallScript
+	  	// waits on it.
 	  	HOTween.Kill(transform);
+	  	HOTween.Kill(cameraLookTarget.transform);
 	  	stateTransitionEnded = CameraState.NULL_STATE;
 	  	HOTween.To(transform, tmpCamSpot.transDuration, new TweenParms().Prop("position", tmpCamSpot.camPos).Ease(EaseType.EaseInOutCubic).Delay(0.05f).OnComplete(onTweenCompleted));
 	  	// The look target is only tweened when it has to move.

@@ -54,14 +54,15 @@ public class PlayerCustomisation : MonoBehaviour
 
     /// <summary>
     /// Source-over blend done in place on the given array, which is also returned. Both must have
-    /// the same pixel count. Example: red at alpha 0.25 over blue gives 0.25 red plus 0.75 blue.
+    /// the same pixel count, and the source is premultiplied by its alpha, as SetColor gives it.
+    /// Example: red at alpha 0.25, so (0.25,0,0,0.25), over blue gives 0.25 red plus 0.75 blue.
     /// </summary>
     Color[] AlphaBlend(Texture2D _sourceTex, Color[] _destTexColor)
     {
         Color[] sourceTexPixels = _sourceTex.GetPixels();
         for (int i = 0; i < _destTexColor.Length; i++)
         {// for every pixel in the image 
-            _destTexColor[i] = sourceTexPixels[i] * sourceTexPixels[i].a + _destTexColor[i] * (1 - sourceTexPixels[i].a);
+            _destTexColor[i] = sourceTexPixels[i] + _destTexColor[i] * (1 - sourceTexPixels[i].a);
         }
         return _destTexColor;
     }

@@ -63,9 +63,7 @@ public class TeamSelectionBox : MonoBehaviour {
             {
                 t.SetActive(true);
                 openTeams.Add(t);
-                // The index passed is the club's place in the full list here but its place among
-                // the visible clubs in openButtons.
-                AddListenerToButton(t.GetComponentInChildren<Button>(), club.name, count);
+                AddListenerToButton(t.GetComponentInChildren<Button>(), club.name, openTeams.Count - 1);
             }
             countries[count] = t;
             count++;

@@ -50,6 +50,20 @@ public class JobTests
             Assert.Equal(0, Play.Get<AudioSource>("Fans").volume);
             Assert.Equal(new Vector3(-35, 25, 50), Camera.main.transform.position, new VectorNear(0.05f));
             Assert.Equal(0, play.Manager.cupRound);
+
+            Host.Click("Play");
+            Host.Wait(0.1f);
+            Host.Click("Play");
+            Host.Wait(0.1f);
+            Host.Click("Menu");
+            Host.Wait(0.5f);
+            Host.Click("Play");
+            Host.Wait(0.1f);
+            Host.Click("Play");
+            Host.Wait(3);
+            Vector3 centre = Camera.main.WorldToScreenPoint(new Vector3());
+            Assert.Equal(640, centre.x, 1.0);
+            Assert.Equal(360, centre.y, 1.0);
         }
     }
 
@@ -123,6 +137,7 @@ public class JobTests
             Assert.Equal(own.socksColor.ToString(), kit.ToString());
             kit = ((Texture2D)Play.Get<PlayerCustomisation>("Striker").GetComponentInChildren<Renderer>().material.mainTexture).GetPixels()[0];
             Assert.Equal(opponent.socksColor.ToString(), kit.ToString());
+            Assert.Equal(own.stripesColor, own.clone().stripesColor);
         }
     }
 

@@ -82,6 +82,17 @@ public class RuleTests
             play.Manager.swithState(Host.Find("Cup Draw Screen"));
             Host.Wait(1);
             Assert.DoesNotContain(Host.Find("Cup Draw Screen").GetComponentsInChildren<Button>(), b => b.name == "Play");
+
+            play.Manager.cupRound = 0;
+            play.Manager.lastRoundSelectedScore = 1;
+            play.Manager.lastRoundOpponentScore = 0;
+            for (int opening = 0; opening < 5; opening++)
+            {
+                play.Manager.swithState(Host.Find("Cup Draw Screen"));
+                Host.Wait(0.1f);
+            }
+            Assert.Equal("1", Host.Find("Round 4").GetComponentsInChildren<Text>().First(t => t.text == "GER").transform.parent.GetComponentInChildren<Text>().text);
+            Assert.DoesNotContain(Host.Find("Cup Draw Screen").GetComponentsInChildren<Button>(), b => b.name == "Play");
         }
     }
 
