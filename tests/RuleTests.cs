@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the jobs rest on.</summary>
+/// <summary>The rules the game's play rests on.</summary>
 public class RuleTests
 {
     [Fact]

@@ -6,13 +6,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job (DESIGN.md J1-J13), through the scene and the host.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, through the scene and the host.</summary>
+public class GameTests
 {
     private static readonly string[] Screens = { "Title Screen", "Team Selection Screen", "Cup Draw Screen", "Match Play Screen", "Match In Screen" };
 
     [Fact]
-    public void J1_IntroHandsOverToTheTitleScreen()
+    public void IntroHandsOverToTheTitleScreen()
     {
         using (Play play = new Play())
         {
@@ -29,7 +29,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_SwitchingScreensMovesCameraBallAndSound()
+    public void SwitchingScreensMovesCameraBallAndSound()
     {
         using (Play play = new Play())
         {
@@ -68,7 +68,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_TeamSelectionShowsAContinentsClubsAndRecordsTheTeam()
+    public void TeamSelectionShowsAContinentsClubsAndRecordsTheTeam()
     {
         using (Play play = new Play())
         {
@@ -95,7 +95,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_NewCupDrawsSixteenClubsWithThePlayers()
+    public void NewCupDrawsSixteenClubsWithThePlayers()
     {
         using (Play play = new Play())
         {
@@ -125,7 +125,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_MatchScreenShowsTeamsAndBuildsKits()
+    public void MatchScreenShowsTeamsAndBuildsKits()
     {
         using (Play play = new Play())
         {
@@ -142,7 +142,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_TheMatchPlaysShotsUntilTheResult()
+    public void TheMatchPlaysShotsUntilTheResult()
     {
         using (Play play = new Play(3))
         {
@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ResultScreenShowsTheMatchAndAnAdAfterRoundTwo()
+    public void ResultScreenShowsTheMatchAndAnAdAfterRoundTwo()
     {
         using (Play play = new Play())
         {
@@ -189,7 +189,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_EscapePausesAndResumes()
+    public void EscapePausesAndResumes()
     {
         using (Play play = new Play())
         {
@@ -211,7 +211,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_SoundButtonMutesAndUnmutes()
+    public void SoundButtonMutesAndUnmutes()
     {
         using (Play play = new Play())
         {
@@ -224,7 +224,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_MoreGamesAndRateUsOpenStorePages()
+    public void MoreGamesAndRateUsOpenStorePages()
     {
         using (Play play = new Play())
         {
@@ -237,7 +237,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_FpsCounterShowsRateAndColour()
+    public void FpsCounterShowsRateAndColour()
     {
         using (Play play = new Play())
         {
@@ -248,7 +248,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_NetTurnsElasticWhenAsked()
+    public void NetTurnsElasticWhenAsked()
     {
         using (Play play = new Play())
         {
@@ -262,7 +262,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_ScreenManagerOpensAndClosesAPanel()
+    public void ScreenManagerOpensAndClosesAPanel()
     {
         using (Play play = new Play())
         {
