@@ -140,10 +140,10 @@ public class BasicScreen : MonoBehaviour {
 	void Update () {
 		// Deactivation needs "Closed" on layer 0, no transition, an active object and closeScreen
 		// called.
-		bool screenInOpenState = screenAnimator.GetCurrentAnimatorStateInfo(0).IsName("Closed");
+		bool screenInClosedState = screenAnimator.GetCurrentAnimatorStateInfo(0).IsName("Closed");
 		bool screenObjectIsActivated = this.gameObject.activeSelf;
 		
-		if (screenInOpenState && !screenAnimator.IsInTransition(0) && screenObjectIsActivated && !screenIsOpen)
+		if (screenInClosedState && !screenAnimator.IsInTransition(0) && screenObjectIsActivated && !screenIsOpen)
 		{
 			gameObject.SetActive(false);
 		}

@@ -59,11 +59,11 @@ public static class ColorsTable
     private static Color HexToColor(string hex)
     {
         byte a = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
-        byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-        byte c = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-        byte d = byte.Parse(hex.Substring(8, 2), System.Globalization.NumberStyles.HexNumber);
+        byte r = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
+        byte g = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+        byte b = byte.Parse(hex.Substring(8, 2), System.Globalization.NumberStyles.HexNumber);
         // Color32 takes red, green, blue, alpha, so alpha is passed last even though it is read
         // first.
-        return new Color32(b, c, d, a);
+        return new Color32(r, g, b, a);
     }
 }

@@ -145,7 +145,7 @@ public class CupDrawScreen : BasicScreen {
 
             // Stays -1 if the selected team is not in the continent list, and that -1 would then
             // be used as an index below.
-            int tempPos = -1;
+            int selectedTeamPos = -1;
             int count = 0;
             List<int> numberPosition = new List<int>();
             List<ClubObject> listContinentClubs = new List<ClubObject>();
@@ -161,7 +161,7 @@ public class CupDrawScreen : BasicScreen {
                     listContinentClubs.Add(new ClubObject(cObj.id, cObj.name, cObj.country, cObj.leagueName, cObj.leagueLevel, cObj.homeColorsCode, cObj.awayColorsCode, cObj.stadiumCapacity));
                     if (cObj.name == gameManagerScript.selectedTeam)
                     {
-                        tempPos = count;
+                        selectedTeamPos = count;
                     }
                     numberPosition.Add(count);
                     count++;
@@ -184,7 +184,7 @@ public class CupDrawScreen : BasicScreen {
             // into one of them if it was left out.
             for (int i = 0; i < 16; i++)
             {
-                if(numberPosition[i] == tempPos)
+                if(numberPosition[i] == selectedTeamPos)
                 {
                     playerIncluded = true;
                 }
@@ -192,8 +192,8 @@ public class CupDrawScreen : BasicScreen {
             if (!playerIncluded)
             {
                 // Overwriting a random slot drops one drawn club, and a duplicate cannot occur
-                // because tempPos was not among the first 16.
-                numberPosition[Random.Range(0, 16)] = tempPos;
+                // because selectedTeamPos was not among the first 16.
+                numberPosition[Random.Range(0, 16)] = selectedTeamPos;
             }
             // FILL ARRAY TO USE ON CUP CONTINENTAL
             for (int i = 0; i < 16; i++)

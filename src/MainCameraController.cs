@@ -103,26 +103,26 @@ public class MainCameraController : MonoBehaviour
 			temp.z += 2;
 			transform.position = temp;
 			
-			float testz = Random.Range(-strength*2, strength*2);
-			float testy = Random.Range(-strength*2, strength*2);
-			float testx = Random.Range(-strength*2, strength*2);
+			float pitchJolt = Random.Range(-strength*2, strength*2);
+			float yawJolt = Random.Range(-strength*2, strength*2);
+			float rollJolt = Random.Range(-strength*2, strength*2);
 			
-			Vector3 temp2 = transform.localEulerAngles;
-			temp2.x += testz;
-			temp2.y += testy;
-			transform.localEulerAngles = temp2;
+			Vector3 angles = transform.localEulerAngles;
+			angles.x += pitchJolt;
+			angles.y += yawJolt;
+			transform.localEulerAngles = angles;
 			
-			temp2.x += testz * 0.1f;
-			temp2.y += testy * 0.1f;
-			HOTween.To(transform, strength/10, new TweenParms().Prop("localEulerAngles", temp2).Ease(EaseType.EaseOutElastic).Delay(0));
+			angles.x += pitchJolt * 0.1f;
+			angles.y += yawJolt * 0.1f;
+			HOTween.To(transform, strength/10, new TweenParms().Prop("localEulerAngles", angles).Ease(EaseType.EaseOutElastic).Delay(0));
 		} else {
-			Vector3 temp2 = transform.localEulerAngles;
-			float testz = Random.Range(-strength, strength);
-			float testy = Random.Range(-strength, strength);
-			transform.localEulerAngles = temp2;
-			temp2.x += testz;
-			temp2.y += testy;
-			HOTween.To(transform, 2, new TweenParms().Prop("localEulerAngles", temp2).Ease(EaseType.EaseOutElastic).Delay(0));
+			Vector3 angles = transform.localEulerAngles;
+			float pitchJolt = Random.Range(-strength, strength);
+			float yawJolt = Random.Range(-strength, strength);
+			transform.localEulerAngles = angles;
+			angles.x += pitchJolt;
+			angles.y += yawJolt;
+			HOTween.To(transform, 2, new TweenParms().Prop("localEulerAngles", angles).Ease(EaseType.EaseOutElastic).Delay(0));
 		}
 	}
 	

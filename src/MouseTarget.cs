@@ -64,8 +64,8 @@ public class MouseTarget : MonoBehaviour
 			}
 		}
 
-        float tmpDistX = hitPoint.x - handRightContainer.transform.position.x;
-        float tmpDistY = hitPoint.x - handLeftContainer.transform.position.x;
+        float distRightX = hitPoint.x - handRightContainer.transform.position.x;
+        float distLeftX = hitPoint.x - handLeftContainer.transform.position.x;
 
         Vector3 newPosRight = new Vector3(hitPoint.x, hitPoint.y, hitPoint.z);
         Vector3 newPosLeft = new Vector3(hitPoint.x, hitPoint.y, hitPoint.z);
@@ -74,11 +74,11 @@ public class MouseTarget : MonoBehaviour
         // Each glove jumps straight to its target when moving away from the other glove (right
         // glove to +x, left to -x) and otherwise eases in at inerMin per step. A distance of
         // exactly zero keeps the previous inertia.
-        if (tmpDistX > 0) { inertia = inerMax; }
-        if (tmpDistX < 0) { inertia = inerMin; }
+        if (distRightX > 0) { inertia = inerMax; }
+        if (distRightX < 0) { inertia = inerMin; }
 
-        if (tmpDistY < 0) { inertia2 = inerMax; }
-        if (tmpDistY > 0) { inertia2 = inerMin; }
+        if (distLeftX < 0) { inertia2 = inerMax; }
+        if (distLeftX > 0) { inertia2 = inerMin; }
 
         // The gloves sit 0.3 apart, centred on the touch point.
         newPosRight.x += gap / 2;
