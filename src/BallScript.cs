@@ -476,8 +476,6 @@ public class BallScript : MonoBehaviour
 	        // Positions are measured from the start of the current segment, and h restarts at each
 	        // bounce.
 	        pos = initialPosition + vel * h + 0.5f * gravity * h * h;
-	        float h_y = initialPosition.y + vel.y * h + 0.5f * gravity.y * h * h;
-        	float h_avgSpeed = (initialPosition.y + 0.5f * gravity.y * h * h - h_y) / h;
 			// Below 0.17 the path bounces: a new segment starts here with the vertical speed
 			// reversed and cut to 65%.
 			if (pos.y < 0.17f) {

@@ -47,7 +47,7 @@ public class CupDrawBox : MonoBehaviour
 
         for (int i = 0; i < list.Count; i++)
         {
-            GameObject country = list[i].gameObject;
+            GameObject country = list[i];
             country.SetActive(true);
             Text[] texts = country.GetComponentsInChildren<Text>();
             texts[0].text = string.Empty;
@@ -101,7 +101,7 @@ public class CupDrawBox : MonoBehaviour
 
         for (int i = 0; i < list.Count; i++)
         {
-            GameObject country = list[i].gameObject;
+            GameObject country = list[i];
             Text[] texts = country.GetComponentsInChildren<Text>();
             // Appending an empty string turns the score into its text form.
             texts[0].text = cupClubsContinental[i].score + string.Empty;

@@ -41,7 +41,6 @@ public class CupDrawScreen : BasicScreen {
         // before the screen opens.
         if(gameManagerScript.cupRound == 0)
         {
-            Button[] panelButtons = GetComponent<Image>().gameObject.GetComponentsInChildren<Button>();
             foreach (Transform row in transform)
             {
                 foreach (Transform item in row)

@@ -28,8 +28,7 @@ public class FPSCounter : MonoBehaviour {
         if (timeleft <= 0.0)
         {
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            btnText.text = format;
+            btnText.text = System.String.Format("{0:F2} FPS", fps);
             // Colour bands: red below 10 FPS, yellow below 30, green otherwise.
             if (fps < 10)
             {

@@ -123,9 +123,7 @@ public class GameManager : MonoBehaviour
     {
         setContinentButtonsListeners();
         
-        int _startIndex = 0;
-        GameObject _startScreen = screens[_startIndex];
-        _startScreen.SetActive(true);
+        screens[0].SetActive(true);
         yield return new WaitForEndOfFrame();
         stateMachine.setState(screens[0].name);
         stateMachine.updateForCurrentState();
@@ -144,9 +142,8 @@ public class GameManager : MonoBehaviour
 	private IEnumerator nowSwitchState(GameObject _screen) {
         yield return new WaitForSeconds(0.05f);
         _screen.SetActive (true);
-		string _state = _screen.name;
-        string screenName = _state;
-		switch (_state) {
+        string screenName = _screen.name;
+		switch (_screen.name) {
 			case "Title Screen":
                 ball.GetComponent<BallScript>().startAction(false);
                 soundFans.GetComponent<SoundFXScript>().FadeSound(false);

@@ -37,7 +37,7 @@ public class JerseyThumbCustomization : MonoBehaviour {
             {
                 // Formatting with "00" gives names such as jersey_03; only the jersey sprite
                 // matching dressType stays enabled.
-                string jerseyName = "jersey_" + tempCObj.dressType.ToString(string.Format("00"));
+                string jerseyName = "jersey_" + tempCObj.dressType.ToString("00");
                 if (child.sprite.name == jerseyName)
                 {
                     child.enabled = true;

@@ -82,7 +82,6 @@ public class MainCameraController : MonoBehaviour
 	
 	void followBall () {
 		tBallTrans.y = 1;
-		Vector3 tBallVec = Vector3.Lerp (ballPos, tBallTrans, (1.4f * (Time.time - tTime)));
 	}
 	
 	public void stopFollow () {
@@ -177,7 +176,7 @@ public class MainCameraController : MonoBehaviour
 	  	stateTransitionEnded = CameraState.NULL_STATE;
 	  	HOTween.To(transform, tmpCamSpot.transDuration, new TweenParms().Prop("position", tmpCamSpot.camPos).Ease(EaseType.EaseInOutCubic).Delay(0.05f).OnComplete(onTweenCompleted));
 	  	// The look target is only tweened when it has to move.
-	  	if (cameraLookTarget.transform.position != camSpots[(int)_state].camLook) {
+	  	if (cameraLookTarget.transform.position != tmpCamSpot.camLook) {
 	  		HOTween.To(cameraLookTarget.transform, tmpCamSpot.transDuration, new TweenParms().Prop("position", tmpCamSpot.camLook).Ease(EaseType.EaseInOutCubic).Delay(0.05f));
 	  	}
 

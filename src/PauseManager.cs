@@ -5,7 +5,7 @@ public class PauseManager : MonoBehaviour {
 	private Canvas canvas;
 	
 	void Start () {
-		canvas = (Canvas)GetComponent<Canvas>();
+		canvas = GetComponent<Canvas>();
 		canvas.enabled = false;
 	}
 

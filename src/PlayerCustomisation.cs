@@ -12,10 +12,8 @@ public class PlayerCustomisation : MonoBehaviour
 
     public void setPlayerTexture(ClubObject _clubObject){
 
-        float texWidth = sourceRect.width;
-        float texHeght = sourceRect.height;
-        int sourceTexWidth = Mathf.FloorToInt(texWidth);
-        int sourceTexHeight = Mathf.FloorToInt(texHeght);
+        int sourceTexWidth = Mathf.FloorToInt(sourceRect.width);
+        int sourceTexHeight = Mathf.FloorToInt(sourceRect.height);
 
 
         Texture2D source = (Texture2D)Resources.Load("striker-dres-256/Background", typeof(Texture2D));

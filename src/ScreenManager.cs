@@ -111,7 +111,7 @@ public class ScreenManager : MonoBehaviour {
 
         int listCount = listFlagAnimators.Count;
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < flagAnimators.Length; i++)
         {
             if (i < listCount)
             {
@@ -157,7 +157,7 @@ public class ScreenManager : MonoBehaviour {
 
         int listCount = listFlagAnimators.Count;
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < flagAnimatorsClose.Length; i++)
         {
             if (i < listCount)
             {
@@ -171,7 +171,7 @@ public class ScreenManager : MonoBehaviour {
 
         string animName = k_OpenTransitionName;
         float delay = 0.01f;
-        int countTeams = 0; ;
+        int countTeams = 0;
         foreach (Animator flagAnim in flagAnimatorsClose)
         {
             if (flagAnim != null)
