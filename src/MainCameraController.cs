@@ -82,6 +82,7 @@ public class MainCameraController : MonoBehaviour
 	
 	void followBall () {
 		tBallTrans.y = 1;
+		Vector3 tBallVec = Vector3.Lerp (ballPos, tBallTrans, (1.4f * (Time.time - tTime)));
 	}
 	
 	public void stopFollow () {
